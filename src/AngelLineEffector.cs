@@ -9,7 +9,7 @@ public class AngelLineEffector : TransformMonoBehaviour {
 	{
 		// Requires a BlockObject on the same object, which is marked DESTROY_OTHER at start.
 		BlockObject block = GetComponent< BlockObject >();
-		block.BlockIndex = (int)GPBlockObject.EBlockList.DESTROY_OTHER;
+		block.BlockIndex = (int)BlockObject.EBlockList.DESTROY_OTHER;
 	}
 
 	public void EndEffector()

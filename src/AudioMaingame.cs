@@ -38,14 +38,14 @@ public class AudioMaingame : MonoBehaviour
 		// Any other index leaves clip null, so the jump source plays nothing.
 		switch( blockIndex )
 		{
-			case (int)GPBlockObject.EBlockList.NORMAL_1:
-			case (int)GPBlockObject.EBlockList.NORMAL_2:
-			case (int)GPBlockObject.EBlockList.KEEP:
-			case (int)GPBlockObject.EBlockList.VANISH:
-			case (int)GPBlockObject.EBlockList.DESTROY_OTHER:
+			case (int)BlockObject.EBlockList.NORMAL_1:
+			case (int)BlockObject.EBlockList.NORMAL_2:
+			case (int)BlockObject.EBlockList.KEEP:
+			case (int)BlockObject.EBlockList.VANISH:
+			case (int)BlockObject.EBlockList.DESTROY_OTHER:
 				clip = audioClipDefaultJump;
 				break;
-			case (int)GPBlockObject.EBlockList.PENETRATE:
+			case (int)BlockObject.EBlockList.PENETRATE:
 				clip = audioClipRainbowJump;
 				break;
 

@@ -192,9 +192,7 @@ public class AudioManager : MonoBehaviour {
 		{
 			case EEffect.PLAY:						//・play ボタン <- タイトル
                 {
-                    // PLAY has no clip. PlayEffect(PLAY) plays nothing and StopEffect(PLAY) finds
-                    // nothing.
-                    clip = null;
+                    clip = audioClipPlayButton;
                 }
 				break;
 			case EEffect.JUMP_DEFAULT:				//・ジャンプ（通常

@@ -14,7 +14,7 @@ public class GameReviewManager : MonoBehaviour {
         // marker first, keeping the popup from showing again.
         UpdateReviewReward();
 
-        if (SceneManager.Instance.PrevScene == SceneManager.ESCENE.MAIN)
+        if (SceneManager.Instance.PrevScene == SceneManager.ESCENE.MAINGAME)
         {
             if(HeartManager.Instance.CurrentCount == 0)
             {

@@ -10,6 +10,6 @@ public class Initialize : UnityEngine.MonoBehaviour
 	void Update ()
     {
         // The scene change is requested every frame until this scene is unloaded.
-        SceneManager.Instance.ChangeScene(SceneManager.ESCENE.ESCENE_TITLE);
+        SceneManager.Instance.ChangeScene(SceneManager.ESCENE.MAINMENU);
 	}
 }

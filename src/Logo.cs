@@ -27,6 +27,6 @@ public class Logo : MonoBehaviour
 
 	private void EndScene()
 	{
-		SceneManager.Instance.ChangeScene(SceneManager.ESCENE.TITLE);
+		SceneManager.Instance.ChangeScene(SceneManager.ESCENE.MAINMENU);
 	}
 }

@@ -259,9 +259,9 @@ public class MainCharacter : TransformMonoBehaviour
 
 		RaycastHit hit;
 
-		// The ray runs from the old position away from the new one, opposite to the frame's
-		// motion, and only as far as this frame's step.
-		if(Physics.Raycast(oldPosition, oldPosition-tempPosition, out hit, Vector3.Distance(oldPosition, tempPosition)))
+		// The ray runs from the old position along the frame's motion, and only as far as this
+		// frame's step.
+		if(Physics.Raycast(oldPosition, tempPosition-oldPosition, out hit, Vector3.Distance(oldPosition, tempPosition)))
 		{
 			ColliderEnter(hit.point, hit.collider);
 		}

@@ -25,7 +25,7 @@ public class MainCharacterController : TransformMonoBehaviour
 	{
 		float move = 0;
 
-		if(SettingData.Instance.CurrentControlMode == ConfigData.EControlType.ACCELEROMETER)
+		if(SettingData.Instance.CurrentControlMode == ConfigData.EControlType.TILT)
 		{
 			Vector3 accelerationInput = InputHelper.GetAcceleration();
 			// Tilt scales accelerometer x by 25, so it is not held to the -1 to 1 range the
@@ -46,7 +46,7 @@ public class MainCharacterController : TransformMonoBehaviour
 				touchPointTemp.z = -m_cameraTransform.position.z;
 				m_lastTouchPosition = gameCamera.ScreenToWorldPoint(touchPointTemp);
 			}
-			else if(InputHelper.IsPress)
+			else if(InputHelper.IsPressed)
 			{
 				Vector3 touchPointTemp = InputHelper.GetTouchPosition(0);
 				touchPointTemp.z = -m_cameraTransform.position.z;

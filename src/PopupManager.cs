@@ -104,7 +104,7 @@ public class PopupManager : MonoBehaviour
 		return m_isOpen;
 	}
 	
-	public	void	OpenPopup(EMessage e, PopupOkCallback okCallback)
+	public	void	OpenPopup(EMessage e, PopupOkCallback okCallback = null)
 	{
 		if(m_isAwake==false)
 		{

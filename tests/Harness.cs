@@ -1,0 +1,86 @@
+// Test helpers: a fresh engine, fresh game singletons and an empty data folder for each test.
+using System;
+using System.IO;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior( DisableTestParallelization = true )]
+
+public abstract class GameTest : IDisposable
+{
+	protected readonly string DataDir = Path.Combine( Path.GetTempPath(), "gametest-" + Guid.NewGuid().ToString( "N" ) );
+
+	protected GameTest()
+	{
+		Environment.SetEnvironmentVariable( "GAME_DATA_DIR", DataDir );
+		Engine.Reset();
+		UnityEngine.Random.Seed( 1 );
+		Facebook.FB.Reset();
+		ParseClass.ResetServer();
+		GoogleIAB.testPaysPurchases = false;
+		// Singletons live in static fields named m_… or s_…; events of the billing plug-in are static too.
+		foreach( Type type in typeof( GameData ).Assembly.GetTypes() )
+		{
+			if( type.Namespace != null ) continue;
+			foreach( FieldInfo field in type.GetFields( BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public ) )
+			{
+				bool singleton = ( field.Name.StartsWith( "m_" ) || field.Name.StartsWith( "s_" ) ) && !field.IsInitOnly && !field.IsLiteral;
+				if( singleton || type == typeof( GoogleIABManager ) && typeof( Delegate ).IsAssignableFrom( field.FieldType ) )
+				{
+					field.SetValue( null, field.FieldType.IsValueType ? Activator.CreateInstance( field.FieldType ) : null );
+				}
+			}
+		}
+		Scenes.Install();
+	}
+
+	public void Dispose()
+	{
+		Engine.Reset();
+		if( Directory.Exists( DataDir ) ) Directory.Delete( DataDir, true );
+	}
+
+	protected void Load( string scene )
+	{
+		Engine.LoadScene( scene );
+	}
+
+	/// <summary>
+	/// Writes the sample facebook.json into the persistent folder, so sign-in succeeds.
+	/// </summary>
+	protected void WithFacebook()
+	{
+		File.Copy( Path.Combine( RepoRoot, "example", "facebook.json" ), Path.Combine( Application.persistentDataPath, "facebook.json" ), true );
+	}
+
+	protected static string RepoRoot
+	{
+		get
+		{
+			string dir = AppContext.BaseDirectory;
+			while( !File.Exists( Path.Combine( dir, "README.md" ) ) ) dir = Path.GetDirectoryName( dir );
+			return dir;
+		}
+	}
+
+	protected static GameObject Find( string path )
+	{
+		foreach( GameObject go in Engine.Objects )
+		{
+			if( go.activeInHierarchy && ( go.name == path || go.transform.parent != null && go.transform.parent.name + "/" + go.name == path ) ) return go;
+		}
+		return null;
+	}
+
+	protected static string Text( string path )
+	{
+		return Find( path ).GetComponent<UILabel>().text;
+	}
+
+	protected static void Click( string path )
+	{
+		Assert.True( Scenes.Click( path ), "no active " + path );
+		Engine.Step();
+	}
+}
