@@ -14,7 +14,7 @@ public static class Scenes
 	{
 		{ "heartFull", ConfigData.HEART_MAX_COUNT }, { "heartEmpty", ConfigData.HEART_MAX_COUNT },
 		{ "btnNoGreen", 2 }, { "btnBooster", 2 }, { "btnTensec", 2 }, { "spriteCharges", 4 },
-		{ "warningUI", 2 }, { "rankBarObjects", 2 },
+		{ "warningUI", 2 }, { "rankBarObjects", 2 }, { "blockSprites", 4 },
 		{ "textNames", 3 }, { "textScores", 3 }, { "texturePhotos", 3 }, { "spriteMys", 3 }, { "spriteRivals", 3 },
 	};
 
@@ -115,9 +115,121 @@ public static class Scenes
 		roots.Add( root );
 	}
 
+	private static readonly string[] HeroClips =
+	{
+		"UpCharacter", "UpRightCharacter", "DownCharacter", "DownRightCharacter",
+		"BlueUpCharacter", "BlueUpRightCharacter", "BlueDownCharacter", "BlueDownRightCharacter",
+		"RedUpCharacter", "RedUpRightCharacter", "RedDownCharacter", "RedDownRightCharacter",
+	};
+
 	private static void BuildMaingame( List<GameObject> roots )
 	{
-		throw new NotImplementedException();
+		// The view is y -2..58 at the start; heights are world units, a block every 5.
+		GameObject cameraObject = Root( "GameCamera", typeof( Camera ), typeof( CameraResolution ) );
+		cameraObject.tag = "MainCamera";
+		cameraObject.GetComponent<Camera>().orthographicSize = 30f;
+		cameraObject.transform.position = new Vector3( 0f, 28f, -10f );
+		roots.Add( cameraObject );
+
+		GameObject game = Root( "Maingame", typeof( Maingame ) );
+		Maingame maingame = game.GetComponent<Maingame>();
+		maingame.panelPause = Add( Child( game, "panelPause", false ), typeof( PanelPause ) ) as PanelPause;
+		Clips( maingame.panelPause.gameObject, "PanelPause" );
+		Place( maingame, maingame.panelPause.gameObject, "btnResume", "btnExit" );
+		maingame.panelResult = Add( Child( game, "panelResult" ), typeof( ResultPanel ) ) as ResultPanel;
+		Place( maingame, maingame.panelResult.gameObject, "btnResultShare", "btnResultOk" );
+		maingame.panelChangeRank = Add( Child( game, "panelChangeRank", false ), typeof( PanelChangeRank ) ) as PanelChangeRank;
+		Place( maingame, maingame.panelChangeRank.gameObject, "btnChangeRankShare", "btnChangeRankOk" );
+		maingame.panelWinners = Add( Child( game, "panelWinners", false ), typeof( PanelWinners ) ) as PanelWinners;
+		Place( maingame, maingame.panelWinners.gameObject, "btnWinnersShare", "btnWinnersOk" );
+		maingame.readyGo = Add( Child( game, "readyGo", false ), typeof( ReadyGo ) ) as ReadyGo;
+		roots.Add( game );
+
+		GameObject hero = Root( "Hero", typeof( MainCharacter ), typeof( MainCharacterController ), typeof( tk2dAnimatedSprite ) );
+		hero.transform.position = new Vector3( 0f, 0f, -1f );
+		hero.GetComponent<tk2dAnimatedSprite>().clipNames = HeroClips;
+		hero.GetComponent<MainCharacter>().animationCharacter = hero.GetComponent<tk2dAnimatedSprite>();
+		roots.Add( hero );
+
+		// Items sit 1 unit above the block they come with, so a falling hero takes them and lands.
+		GameObject items = Root( "ItemsManager", typeof( ItemsManager ) );
+		for( int i = 0; i < 8; ++i )
+		{
+			GameObject item = Child( items, "Item" + i );
+			item.AddComponent<ItemObject>().itemIndex = i;
+			Box( item, new Vector3( 0f, 2.75f, 0f ), new Vector3( 10f, 2.5f, 10f ) );
+		}
+		GameObject poster = Child( items, "ItemPoster" );
+		poster.AddComponent<ItemPoster>();
+		Child( poster, "poster" ).AddComponent<tk2dSprite>().gameObject.AddComponent<Renderer>();
+		roots.Add( items );
+
+		GameObject blocks = Root( "BlocksManager", typeof( BlocksManager ) );
+		for( int i = 0; i < 16; ++i )
+		{
+			GameObject block = Child( blocks, "Block" + i );
+			block.tag = "Block";
+			block.transform.position = new Vector3( 0f, 0f, -1f );
+			Add( block, typeof( BlockObject ), false );
+			Box( block, Vector3.zero, new Vector3( 40f, 1f, 10f ) );
+			Clips( block, "BlockJump" );
+		}
+		roots.Add( blocks );
+
+		// The angel line's top is y 0, where the hero starts.
+		GameObject angel = Root( "AngelLine", typeof( AngelLineEffector ), typeof( BlockObject ) );
+		angel.tag = "Block";
+		angel.transform.position = new Vector3( 0f, -1f, -1f );
+		Box( angel, Vector3.zero, new Vector3( 300f, 2f, 10f ) );
+		Clips( angel, "AngelBlock" );
+		roots.Add( angel );
+
+		roots.Add( Root( "DaynightManager", typeof( DaynightManager ) ) );
+		roots.Add( Root( "WeatherManager", typeof( WeatherManager ) ) );
+		GameObject rain = Root( "RainObject", typeof( RainObject ) );
+		for( int i = 0; i < 5; ++i ) Child( rain, "rain" + i ).AddComponent<tk2dSprite>();
+		roots.Add( rain );
+
+		roots.Add( Root( "PanelMaingame", typeof( PanelMaingame ) ) );
+		GameObject bar = Root( "PanelRankBar", typeof( PanelRankBar ) );
+		PanelRankBar rankBar = bar.GetComponent<PanelRankBar>();
+		rankBar.bottomTransform = Child( bar, "bottom" ).transform;
+		rankBar.topTransform = Child( bar, "top" ).transform;
+		rankBar.topTransform.position = new Vector3( 0f, 100f, 0f );
+		for( int i = 0; i < 5; ++i ) Add( Child( bar, "pin" + i ), typeof( RankBarPinObject ), false );
+		roots.Add( bar );
+
+		roots.Add( Root( "PanelDailyMissionInfo", typeof( PanelDailyMissionInfo ) ) );
+		roots.Add( Root( "BGObject", typeof( BGObject ) ) );
+
+		Fill();
+		foreach( Component c in s_known )
+		{
+			if( c is WarningUI ) Clips( c.gameObject, "Warning" );
+			if( c is DailyMissionInfo ) Clips( c.gameObject, "dailymissioninfo", "dailymissioninfocleared" );
+			if( c is RankBarOneObject ) Clips( ( (RankBarOneObject)c ).animationObject, "RankBarIn", "RankBarOut" );
+		}
+	}
+
+	private static void Box( GameObject go, Vector3 center, Vector3 size )
+	{
+		BoxCollider box = go.AddComponent<BoxCollider>();
+		box.center = center;
+		box.size = size;
+	}
+
+	/// <summary>
+	/// An Animation with one-second states of these names.
+	/// </summary>
+	private static void Clips( GameObject go, params string[] names )
+	{
+		Animation animation = go.AddComponent<Animation>();
+		foreach( string name in names )
+		{
+			AnimationClip clip = new AnimationClip();
+			clip.length = 1f;
+			animation.AddClip( clip, name );
+		}
 	}
 
 	private static GameObject Root( string name, params Type[] scripts )
@@ -257,7 +369,8 @@ public static class Scenes
 	}
 
 	/// <summary>
-	/// Sends the click to the active object of that name (or parent/name); the latest made wins.
+	/// Sends the click to the active object of that name (or parent/name, as show prints it); the
+	/// latest made wins.
 	/// </summary>
 	public static bool Click( string name )
 	{
@@ -289,7 +402,8 @@ public static class Scenes
 		{
 			foreach( UILabel label in go.GetComponents<UILabel>() )
 			{
-				Console.WriteLine( "  " + go.name + ": " + ( label.text ?? "" ).Replace( "\n", "\\n" ) );
+				string parent = go.transform.parent != null ? go.transform.parent.name + "/" : "";
+				Console.WriteLine( "  " + parent + go.name + ": " + ( label.text ?? "" ).Replace( "\n", "\\n" ) );
 			}
 		}
 	}

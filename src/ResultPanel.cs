@@ -5,10 +5,10 @@ using UnityEngine;
 /// </summary>
 public class ResultPanel : MonoBehaviour
 {
-	public UILabel textScore;
-	public UILabel textHighScore;
-	public UILabel textCoin;
-	public GameObject newRecord;
+	public UILabel textResultScore;
+	public UILabel textResultBest;
+	public UILabel textResultCoin;
+	public GameObject spriteNewRecord;
 
 	private bool m_isStart;
 	private bool m_isMissionClear;
@@ -30,12 +30,12 @@ public class ResultPanel : MonoBehaviour
 		gameObject.SetActiveRecursively(true);
 
 		int score = GameData.Instance.LastMaingameScore;
-		textScore.text = string.Format("{0}m", score);
-		textHighScore.text = string.Format("{0}m", GameData.Instance.HighScore);
-		textCoin.text = GameData.Instance.GetGameCoin(score).ToString();
+		textResultScore.text = string.Format("{0}m", score);
+		textResultBest.text = string.Format("{0}m", GameData.Instance.HighScore);
+		textResultCoin.text = GameData.Instance.GetGameCoin(score).ToString();
 
 		bool isNewRecord = GameData.Instance.LastMaingameNewRecord;
-		newRecord.SetActiveRecursively(isNewRecord);
+		spriteNewRecord.SetActiveRecursively(isNewRecord);
 		AudioManager.Instance.PlayEffect(isNewRecord ? AudioManager.EEffect.NEWRECORD : AudioManager.EEffect.RESULTESTART);
 
 		if(!m_isMissionClear && DailyMissionManager.Instance.IsClear)
