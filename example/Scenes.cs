@@ -50,10 +50,12 @@ public static class Scenes
 		switch( scene )
 		{
 			case "Logo":
-				roots.Add( Root( "Logo", typeof( Logo ), typeof( PushManager ) ) );
+				roots.Add( Root( "Logo", typeof( Logo ) ) );
+				roots.Add( Root( "PushManager", typeof( PushManager ) ) );
 				break;
 			case "Initialize":
-				roots.Add( Root( "Initialize", typeof( Initialize ), typeof( PushManager ) ) );
+				roots.Add( Root( "Initialize", typeof( Initialize ) ) );
+				roots.Add( Root( "PushManager", typeof( PushManager ) ) );
 				break;
 			case "MAINMENU":
 				BuildMainmenu( roots );
