@@ -78,6 +78,18 @@ public abstract class GameTest : IDisposable
 		return Find( path ).GetComponent<UILabel>().text;
 	}
 
+	/// <summary>
+	/// What the action prints (Debug.Log lines among it).
+	/// </summary>
+	protected static string Output( Action action )
+	{
+		TextWriter old = Console.Out;
+		StringWriter writer = new StringWriter();
+		Console.SetOut( writer );
+		try { action(); } finally { Console.SetOut( old ); }
+		return writer.ToString();
+	}
+
 	protected static void Click( string path )
 	{
 		Assert.True( Scenes.Click( path ), "no active " + path );

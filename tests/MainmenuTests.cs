@@ -39,15 +39,6 @@ public class MainmenuTests : GameTest
 		return AudioManager.Instance.GetComponents<AudioSource>().Any( s => s.clip == clip && s.isPlaying );
 	}
 
-	static string Output( Action action )
-	{
-		TextWriter old = Console.Out;
-		StringWriter writer = new StringWriter();
-		Console.SetOut( writer );
-		try { action(); } finally { Console.SetOut( old ); }
-		return writer.ToString();
-	}
-
 	[Fact]
 	public void MenuShowsCoinsAndFullHearts()
 	{

@@ -56,15 +56,6 @@ public class ServicesTests : GameTest
 		user.Create();
 	}
 
-	static string Output( Action action )
-	{
-		TextWriter old = Console.Out;
-		StringWriter writer = new StringWriter();
-		Console.SetOut( writer );
-		try { action(); } finally { Console.SetOut( old ); }
-		return writer.ToString();
-	}
-
 	[Fact]
 	public void FirstRunStartsFullAndTheNextRunReadsTheEncryptedSave()
 	{
