@@ -7,29 +7,7 @@ namespace UnityEngine
 		public float orthographicSize = 5f;
 		public float fov = 60f;
 
-		public bool orthographic { get { return isOrthoGraphic; } set { isOrthoGraphic = value; } }
-		public float fieldOfView { get { return fov; } set { fov = value; } }
 		public float aspect { get { return Screen.width / (float)Screen.height; } }
-
-		// The first enabled camera tagged "MainCamera" on an active object, else the first camera.
-		public static Camera main
-		{
-			get
-			{
-				Camera first = null;
-				foreach( GameObject go in Engine.Objects )
-				{
-					if( !go.activeInHierarchy ) continue;
-					foreach( Camera c in go.GetComponents<Camera>() )
-					{
-						if( !c.enabled ) continue;
-						if( go.tag == "MainCamera" ) return c;
-						if( first == null ) first = c;
-					}
-				}
-				return first;
-			}
-		}
 
 		// The view is centred on the camera; half height = orthographicSize, half width = that * aspect.
 		// The perspective path uses the same formula.
@@ -45,12 +23,6 @@ namespace UnityEngine
 			Vector3 c = transform.position;
 			float h = orthographicSize, w = orthographicSize * aspect;
 			return new Vector3( c.x + ( v.x - 0.5f ) * 2f * w, c.y + ( v.y - 0.5f ) * 2f * h, c.z + v.z );
-		}
-
-		public Vector3 WorldToScreenPoint( Vector3 p )
-		{
-			Vector3 v = WorldToViewportPoint( p );
-			return new Vector3( v.x * Screen.width, v.y * Screen.height, v.z );
 		}
 
 		public Vector3 ScreenToWorldPoint( Vector3 s )

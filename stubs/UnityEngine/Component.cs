@@ -46,7 +46,6 @@ namespace UnityEngine
 		public bool useGUILayout = true;
 
 		public Coroutine StartCoroutine( IEnumerator routine ) { return Engine.StartCoroutine( this, routine ); }
-		public void StopAllCoroutines() { Engine.StopCoroutines( this ); }
 
 		internal override void OnCloned( GameObject go )
 		{

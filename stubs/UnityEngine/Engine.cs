@@ -223,7 +223,7 @@ namespace UnityEngine
 			Coroutine co = new Coroutine { m_owner = owner };
 			if( !owner.gameObject.activeInHierarchy )
 			{
-				Debug.LogError( "Coroutine couldn't be started because the the game object '" + owner.name + "' is inactive!" );
+				Debug.Log( "Coroutine couldn't be started because the the game object '" + owner.name + "' is inactive!" );
 				co.m_done = true;
 				return co;
 			}

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: Vector2, Vector3, Quaternion, Color, Mathf and Random.
+// Stand-in for the Unity engine: Vector3, Color, Mathf and Random.
 using System;
 using System.Globalization;
 
@@ -22,7 +22,6 @@ namespace UnityEngine
 		public static float Distance( Vector3 a, Vector3 b ) { return ( a - b ).magnitude; }
 		public static float Dot( Vector3 a, Vector3 b ) { return a.x * b.x + a.y * b.y + a.z * b.z; }
 		public static Vector3 Scale( Vector3 a, Vector3 b ) { return new Vector3( a.x * b.x, a.y * b.y, a.z * b.z ); }
-		public static Vector3 Lerp( Vector3 a, Vector3 b, float t ) { t = Mathf.Clamp01( t ); return a + ( b - a ) * t; }
 
 		public static Vector3 operator +( Vector3 a, Vector3 b ) { return new Vector3( a.x + b.x, a.y + b.y, a.z + b.z ); }
 		public static Vector3 operator -( Vector3 a, Vector3 b ) { return new Vector3( a.x - b.x, a.y - b.y, a.z - b.z ); }
@@ -40,27 +39,6 @@ namespace UnityEngine
 		{
 			return string.Format( CultureInfo.InvariantCulture, "({0:F1}, {1:F1}, {2:F1})", x, y, z );
 		}
-	}
-
-	public struct Vector2
-	{
-		public float x, y;
-
-		public Vector2( float x, float y ) { this.x = x; this.y = y; }
-
-		public static implicit operator Vector3( Vector2 v ) { return new Vector3( v.x, v.y, 0f ); }
-		public static implicit operator Vector2( Vector3 v ) { return new Vector2( v.x, v.y ); }
-		public override string ToString() { return string.Format( CultureInfo.InvariantCulture, "({0:F1}, {1:F1})", x, y ); }
-	}
-
-	// Rotations are kept but never applied; only the identity is used.
-	public struct Quaternion
-	{
-		public float x, y, z, w;
-
-		public Quaternion( float x, float y, float z, float w ) { this.x = x; this.y = y; this.z = z; this.w = w; }
-
-		public static Quaternion identity { get { return new Quaternion( 0f, 0f, 0f, 1f ); } }
 	}
 
 	public struct Color
@@ -86,8 +64,6 @@ namespace UnityEngine
 
 	public static class Mathf
 	{
-		public const float PI = (float)Math.PI;
-
 		public static float Min( float a, float b ) { return a < b ? a : b; }
 		public static int Min( int a, int b ) { return a < b ? a : b; }
 		public static float Max( float a, float b ) { return a > b ? a : b; }
@@ -96,14 +72,8 @@ namespace UnityEngine
 		public static int Clamp( int value, int min, int max ) { return value < min ? min : value > max ? max : value; }
 		public static float Clamp01( float value ) { return Clamp( value, 0f, 1f ); }
 		public static float Sin( float f ) { return (float)Math.Sin( f ); }
-		public static float Cos( float f ) { return (float)Math.Cos( f ); }
 		public static float Abs( float f ) { return Math.Abs( f ); }
-		public static float Sqrt( float f ) { return (float)Math.Sqrt( f ); }
-		public static float Lerp( float a, float b, float t ) { return a + ( b - a ) * Clamp01( t ); }
 		public static int FloorToInt( float f ) { return (int)Math.Floor( f ); }
-		public static int CeilToInt( float f ) { return (int)Math.Ceiling( f ); }
-		// Halves go to the even number, as in the engine.
-		public static int RoundToInt( float f ) { return (int)Math.Round( f ); }
 	}
 
 	// One generator for the run, seeded from GAME_SEED when it is set.
@@ -120,7 +90,6 @@ namespace UnityEngine
 		// Host and test hook.
 		public static void Seed( int seed ) { s_random = new System.Random( seed ); }
 
-		public static float value { get { return Range( 0f, 1f ); } }
 		// Both ends included.
 		public static float Range( float min, float max ) { return min + ( max - min ) * (float)( s_random.Next( 0x1000001 ) / (double)0x1000000 ); }
 		// The maximum excluded.

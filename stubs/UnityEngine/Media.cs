@@ -20,7 +20,6 @@ namespace UnityEngine
 		public AudioClip clip;
 		public bool loop;
 		public bool playOnAwake = true;
-		public float volume = 1f;
 		bool m_playing;
 		int m_startFrame;
 
@@ -139,12 +138,5 @@ namespace UnityEngine
 	// A blank placeholder picture.
 	public class Texture : Object
 	{
-		public int width;
-		public int height;
-	}
-
-	public class Texture2D : Texture
-	{
-		public Texture2D( int width, int height ) { this.width = width; this.height = height; }
 	}
 }

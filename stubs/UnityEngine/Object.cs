@@ -27,8 +27,7 @@ namespace UnityEngine
 		public override int GetHashCode() { return base.GetHashCode(); }
 		public override string ToString() { return name + " (" + GetType().FullName + ")"; }
 
-		public static Object Instantiate( Object original ) { return Clone( original, false, Vector3.zero, Quaternion.identity ); }
-		public static Object Instantiate( Object original, Vector3 position, Quaternion rotation ) { return Clone( original, true, position, rotation ); }
+		public static Object Instantiate( Object original ) { return Clone( original ); }
 		public static void Destroy( Object obj ) { Engine.Destroy( obj, true ); }
 
 		public static void DontDestroyOnLoad( Object target )
@@ -39,7 +38,7 @@ namespace UnityEngine
 		}
 
 		// Deep-clones the hierarchy, then points references inside it at the clones, then sends Awake.
-		static Object Clone( Object original, bool place, Vector3 position, Quaternion rotation )
+		static Object Clone( Object original )
 		{
 			if( original == null ) throw new ArgumentException( "The Object you want to instantiate is null." );
 			GameObject source = original as GameObject;
@@ -54,8 +53,7 @@ namespace UnityEngine
 			List<Component> components = new List<Component>();
 			GameObject root = CloneTree( source, null, map, components );
 			root.name = source.name + "(Clone)";
-			root.transform.m_localPosition = place ? position : source.transform.position;
-			root.transform.m_localRotation = place ? rotation : source.transform.rotation;
+			root.transform.m_localPosition = source.transform.position;
 			foreach( Component c in components ) Remap( c, map );
 			Engine.Awaken( root );
 			return map[original];
@@ -68,7 +66,6 @@ namespace UnityEngine
 			go.m_activeSelf = source.m_activeSelf;
 			Transform t = go.transform, st = source.transform;
 			t.m_localPosition = st.m_localPosition;
-			t.m_localRotation = st.m_localRotation;
 			t.m_localScale = st.m_localScale;
 			if( parent != null ) { t.m_parent = parent; parent.m_children.Add( t ); }
 			map[source] = go;

@@ -24,15 +24,9 @@ namespace UnityEngine
 		public static int sleepTimeout = -2;	// the system's setting
 	}
 
-	public static class SleepTimeout
-	{
-		public const int NeverSleep = -1;
-	}
-
 	public static class Application
 	{
 		public static int targetFrameRate = -1;
-		public static bool isEditor { get { return false; } }
 		public static string loadedLevelName { get { return Engine.CurrentScene; } }
 
 		public static string persistentDataPath { get { return DataFolder( "persistent" ); } }
@@ -67,34 +61,25 @@ namespace UnityEngine
 		}
 	}
 
-	public enum KeyCode { None = 0, Return = 13, Escape = 27, Space = 32 }
+	public enum KeyCode { None = 0, Escape = 27 }
 
 	// Set by the host; mouse button 0 stands for touch 0.
 	public static class Input
 	{
-		static bool s_button, s_down, s_up;
+		static bool s_button;
 		static HashSet<KeyCode> s_keys = new HashSet<KeyCode>();
 
 		public static Vector3 acceleration { get; set; }
 		public static Vector3 mousePosition { get; set; }
-		public static int touchCount { get { return s_button ? 1 : 0; } }
 		public static bool GetMouseButton( int button ) { return button == 0 && s_button; }
-		public static bool GetMouseButtonDown( int button ) { return button == 0 && s_down; }
-		public static bool GetMouseButtonUp( int button ) { return button == 0 && s_up; }
 		public static bool GetKeyDown( KeyCode key ) { return s_keys.Contains( key ); }
-		public static bool GetKey( KeyCode key ) { return s_keys.Contains( key ); }
 
-		// Host hooks. A press or release shows as Down/Up during the next frame.
-		public static void SetMouseButton( bool down )
-		{
-			if( down && !s_button ) s_down = true;
-			if( !down && s_button ) s_up = true;
-			s_button = down;
-		}
+		// Host hooks. A pressed key shows as down during the next frame.
+		public static void SetMouseButton( bool down ) { s_button = down; }
 
 		public static void PressKey( KeyCode key ) { s_keys.Add( key ); }
 
-		internal static void EndFrame() { s_down = s_up = false; s_keys.Clear(); }
+		internal static void EndFrame() { s_keys.Clear(); }
 
 		internal static void Clear()
 		{
@@ -107,8 +92,6 @@ namespace UnityEngine
 	public static class Debug
 	{
 		public static void Log( object message ) { Console.WriteLine( message != null ? message.ToString() : "Null" ); }
-		public static void LogWarning( object message ) { Log( message ); }
-		public static void LogError( object message ) { Log( message ); }
 	}
 
 	public static class Resources
@@ -121,7 +104,7 @@ namespace UnityEngine
 		{
 			GameObject prefab;
 			if( Prefabs.TryGetValue( path, out prefab ) ) return prefab;
-			return new Texture2D( 1, 1 ) { name = path };
+			return new Texture { name = path };
 		}
 	}
 

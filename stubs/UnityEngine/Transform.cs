@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: Transform, position and scale in a parent hierarchy (rotation kept, not applied).
+// Stand-in for the Unity engine: Transform, position and scale in a parent hierarchy (no rotation).
 using System.Collections;
 using System.Collections.Generic;
 
@@ -8,14 +8,11 @@ namespace UnityEngine
 	{
 		internal Vector3 m_localPosition;
 		internal Vector3 m_localScale = Vector3.one;
-		internal Quaternion m_localRotation = Quaternion.identity;
 		internal Transform m_parent;
 		internal List<Transform> m_children = new List<Transform>();
 
 		public Vector3 localPosition { get { return m_localPosition; } set { m_localPosition = value; } }
 		public Vector3 localScale { get { return m_localScale; } set { m_localScale = value; } }
-		public Quaternion localRotation { get { return m_localRotation; } set { m_localRotation = value; } }
-		public Quaternion rotation { get { return m_localRotation; } set { m_localRotation = value; } }
 
 		public Vector3 lossyScale
 		{
