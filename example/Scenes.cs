@@ -83,9 +83,17 @@ public static class Scenes
 		mainmenu.addButtonsPopup = Child( menu, "addButtonsPopup", false );
 		Place( mainmenu, mainmenu.addButtonsPopup, "btnAddButtonsPopupClose", "btnSetting", "btnFacebook" );
 		mainmenu.dailyMissionPopup = Add( Child( menu, "dailyMissionPopup", false ), typeof( DailyMissionPopup ) ) as DailyMissionPopup;
+		// The slide tween between the menu and item groups; a button in each group plays it.
+		Place( mainmenu, menu, "groupMenuButton", "groupItemButton" );
+		UITweener slide = Child( menu, "slideTween" ).AddComponent<UITweener>();
+		slide.eventReceiver = menu;
+		UIEventListener.Get( Child( mainmenu.groupMenuButton, "btnItemGroupOpen" ) ).onClick += go => slide.Play( true );
+		UIEventListener.Get( Child( mainmenu.groupItemButton, "btnItemGroupClose" ) ).onClick += go => slide.Play( false );
 		roots.Add( menu );
 
-		roots.Add( Root( "MainmenuItem", typeof( MainmenuItem ) ) );
+		GameObject item = Root( "MainmenuItem", typeof( MainmenuItem ) );
+		item.GetComponent<MainmenuItem>().animationLevelUp = Clips( Child( item, "animationLevelUp" ), "levelup" );
+		roots.Add( item );
 
 		GameObject panel = Root( "PanelMainmenu", typeof( PanelMainmenu ) );
 		PanelRank rank = Add( Child( panel, "panelRank" ), typeof( PanelRank ) ) as PanelRank;
@@ -223,7 +231,7 @@ public static class Scenes
 	/// <summary>
 	/// An Animation with one-second states of these names.
 	/// </summary>
-	private static void Clips( GameObject go, params string[] names )
+	private static Animation Clips( GameObject go, params string[] names )
 	{
 		Animation animation = go.AddComponent<Animation>();
 		foreach( string name in names )
@@ -232,6 +240,7 @@ public static class Scenes
 			clip.length = 1f;
 			animation.AddClip( clip, name );
 		}
+		return animation;
 	}
 
 	private static GameObject Root( string name, params Type[] scripts )

@@ -99,6 +99,12 @@ public class BlocksManager : MonoBehaviour
 	public void StopFixedBlockMode()
 	{
 		m_isFixedBlockMode = false;
+
+		// Blocks already laid out go back to random kinds, as the start gave them the fixed one.
+		foreach(BlockObject block in m_blocks)
+		{
+			block.BlockIndex = RandomBlockIndex();
+		}
 	}
 
 	public bool IsFixedBlockMode

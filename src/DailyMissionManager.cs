@@ -162,14 +162,45 @@ public class DailyMissionManager
         GameData.Instance.Save();
     }
 
-    public void AddCoin(int coin) { Add(EMission.COIN, coin); }
-    public void AddSpecialClockItem() { Add(EMission.SPECIAL_CLOCK_ITEM, 1); }
-    public void AddHighItem() { Add(EMission.HIGH_ITEM, 1); }
-    public void AddSpeedItem() { Add(EMission.SPEED_ITEM, 1); }
-    public void AddJumpItem() { Add(EMission.JUMP_ITEM, 1); }
-    public void AddDefaultBlock() { Add(EMission.DEFAULT_BLOCK, 1); }
-    public void AddHighBlock() { Add(EMission.HIGH_BLOCK, 1); }
-    public void AddPlayCount() { Add(EMission.PLAY_COUNT, 1); }
+    public void AddCoin(int coin)
+    {
+        Add(EMission.COIN, coin);
+    }
+
+    public void AddSpecialClockItem()
+    {
+        Add(EMission.SPECIAL_CLOCK_ITEM, 1);
+    }
+
+    public void AddHighItem()
+    {
+        Add(EMission.HIGH_ITEM, 1);
+    }
+
+    public void AddSpeedItem()
+    {
+        Add(EMission.SPEED_ITEM, 1);
+    }
+
+    public void AddJumpItem()
+    {
+        Add(EMission.JUMP_ITEM, 1);
+    }
+
+    public void AddDefaultBlock()
+    {
+        Add(EMission.DEFAULT_BLOCK, 1);
+    }
+
+    public void AddHighBlock()
+    {
+        Add(EMission.HIGH_BLOCK, 1);
+    }
+
+    public void AddPlayCount()
+    {
+        Add(EMission.PLAY_COUNT, 1);
+    }
 
     /// <summary>
     /// Metres arrive in fractions; the count is the whole metres flown.

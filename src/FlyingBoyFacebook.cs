@@ -29,6 +29,9 @@ public class FlyingBoyFacebook
         public string requestId;
     }
 
+    // The game's own page, opened whether or not the player is signed in.
+    private const string FACEBOOK_PAGE_URL = "https://www.facebook.com/pages/example-game";
+
     private static FlyingBoyFacebook m_instance = null;
 
     public static FlyingBoyFacebook Instance
@@ -91,11 +94,7 @@ public class FlyingBoyFacebook
 
     public void OpenFacebookPage()
     {
-        string url = FB.PageUrl;
-        if(string.IsNullOrEmpty(url) == false)
-        {
-            Application.OpenURL(url);
-        }
+        Application.OpenURL(FACEBOOK_PAGE_URL);
     }
 
     /// <summary>

@@ -51,9 +51,9 @@ public class SettingData
 	}
 
 	public bool IsShowControlTypeTutorial { get; private set; }
-	public bool IsBackgroundMusic { get; set; }
-	public bool IsEffectSound { get; set; }
-	public bool IsPushNotification { get; set; }
+	public bool IsBackgroundMusic { get; private set; }
+	public bool IsEffectSound { get; private set; }
+	public bool IsPushNotification { get; private set; }
 
 	private string FilePath
 	{

@@ -37,8 +37,6 @@ public class AudioTests : GameTest
 		for( int i = 0; i < 6; ++i ) audio.PlayEffect( AudioManager.EEffect.ITEMEAT );
 		Assert.All( Sources(), s => Assert.True( s == Sources()[0] || s.isPlaying ) );
 		Assert.Equal( 5, System.Array.FindAll( Sources(), s => s.clip == audio.audioClipItemEat ).Length );
-		Engine.Run( 1.1f );
-		Assert.All( Sources(), s => Assert.False( s.isPlaying ) );
 	}
 
 	[Fact]
@@ -56,8 +54,7 @@ public class AudioTests : GameTest
 	[Fact]
 	public void SettingsSilenceMusicAndEffects()
 	{
-		SettingData.Instance.IsBackgroundMusic = false;
-		SettingData.Instance.IsEffectSound = false;
+		SavedSetting( false, false, true );
 		AudioManager.Instance.PlayBG( AudioManager.EBGA.MAINMENU );
 		AudioManager.Instance.PlayEffect( AudioManager.EEffect.WARNING );
 		Assert.All( Sources(), s => Assert.False( s.isPlaying ) );

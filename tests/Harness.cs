@@ -1,6 +1,7 @@
 // Test helpers: a fresh engine, fresh game singletons and an empty data folder for each test.
 using System;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
@@ -47,11 +48,26 @@ public abstract class GameTest : IDisposable
 	}
 
 	/// <summary>
-	/// Writes the sample facebook.json into the persistent folder, so sign-in succeeds.
+	/// Writes the sample facebook.json into the server folder, so sign-in succeeds.
 	/// </summary>
 	protected void WithFacebook()
 	{
-		File.Copy( Path.Combine( RepoRoot, "example", "facebook.json" ), Path.Combine( Application.persistentDataPath, "facebook.json" ), true );
+		File.Copy( Path.Combine( RepoRoot, "example", "facebook.json" ), Facebook.FB.DataPath, true );
+	}
+
+	/// <summary>
+	/// Writes setting.json, the file SettingData reads, as a saved setting would be.
+	/// </summary>
+	protected static void SavedSetting( bool music, bool effect, bool push )
+	{
+		string json = MiniJSON.Json.Serialize( new System.Collections.Hashtable { { "control", 0 }, { "tutorial", true }, { "bgm", music }, { "effect", effect }, { "push", push } } );
+		File.WriteAllText( Path.Combine( Application.persistentDataPath, "setting.json" ), json );
+	}
+
+	protected void SignIn()
+	{
+		WithFacebook();
+		FlyingBoyFacebook.Instance.Login();
 	}
 
 	protected static string RepoRoot
@@ -71,6 +87,21 @@ public abstract class GameTest : IDisposable
 			if( go.activeInHierarchy && ( go.name == path || go.transform.parent != null && go.transform.parent.name + "/" + go.name == path ) ) return go;
 		}
 		return null;
+	}
+
+	protected static bool Active( string path )
+	{
+		return Find( path ) != null;
+	}
+
+	protected static T Get<T>() where T : Component
+	{
+		return Engine.Objects.Select( go => go.GetComponent<T>() ).First( c => c != null );
+	}
+
+	protected static bool Playing( AudioClip clip )
+	{
+		return AudioManager.Instance.GetComponents<AudioSource>().Any( s => s.clip == clip && s.isPlaying );
 	}
 
 	protected static string Text( string path )

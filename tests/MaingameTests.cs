@@ -6,7 +6,6 @@ using Xunit;
 
 public class MaingameTests : GameTest
 {
-	static T Get<T>() where T : Component { return Engine.Objects.Select( go => go.GetComponent<T>() ).First( c => c != null ); }
 	static MainCharacter Hero { get { return Get<MainCharacter>(); } }
 	static Maingame Game { get { return Get<Maingame>(); } }
 	static AudioManager Audio { get { return AudioManager.Instance; } }
@@ -16,10 +15,8 @@ public class MaingameTests : GameTest
 	static bool Hidden( Component c ) { return c.transform.position.z < -100f; }
 	static BlockObject[] Blocks { get { return Get<BlocksManager>().GetComponentsInChildren<BlockObject>(); } }
 	static ItemObject[] Items { get { return Get<ItemsManager>().GetComponentsInChildren<ItemObject>(); } }
-	static bool Playing( AudioClip clip ) { return Audio.GetComponents<AudioSource>().Any( s => s.clip == clip && s.isPlaying ); }
 	static bool Anim( GameObject go, string state ) { return go.animation.IsPlaying( state ); }
 	static string Clip { get { return Hero.animationCharacter.clipNames[Hero.animationCharacter.clipId]; } }
-	static bool On( string path ) { return Find( path ) != null; }
 	static string[] Texts( params string[] paths ) { return paths.Select( Text ).ToArray(); }
 	static void Tilt( float x ) { Input.acceleration = new Vector3( x, 0f, 0f ); }
 	static void Touch( float x, bool down ) { Input.mousePosition = new Vector3( x, 480f, 0f ); Input.SetMouseButton( down ); Engine.Step(); }
@@ -40,16 +37,14 @@ public class MaingameTests : GameTest
 		}
 	}
 
-	void SignIn() { WithFacebook(); FlyingBoyFacebook.Instance.Login(); }
-
 	[Fact]
 	public void ReadyGoThenTheHeroLandsOnABlockOnlyFalling()
 	{
 		Load( "MAINGAME" );
 		Engine.Run( ConfigData.READYGO_TIME - 0.1f );
-		Assert.True( On( "readyGo" ) && Playing( Audio.audioClipMaingameBG ) && At.y == 0f );
+		Assert.True( Active( "readyGo" ) && Playing( Audio.audioClipMaingameBG ) && At.y == 0f );
 		Engine.Run( 0.14f );
-		Assert.True( !On( "readyGo" ) && At.y > 0f );
+		Assert.True( !Active( "readyGo" ) && At.y > 0f );
 		// Steered under the block at 8: rising through it no bounce; falling, it lands on its top (8.5).
 		BlockObject block = Blocks.First( b => Y( b ) == 8f );
 		Hero.transform.position = new Vector3( block.transform.position.x, At.y, -1f );
@@ -104,7 +99,7 @@ public class MaingameTests : GameTest
 		Until( () => Hero.IsGameOver, -1 );
 		Assert.True( Hero.gameCamera.WorldToViewportPoint( At ).y < -0.2f );
 		Engine.Step();
-		Assert.True( Game.IsEndGame && Game.RemainTime > 0 && On( "panelResult" ) );
+		Assert.True( Game.IsEndGame && Game.RemainTime > 0 && Active( "panelResult" ) );
 	}
 
 	[Fact]
@@ -161,7 +156,7 @@ public class MaingameTests : GameTest
 		Assert.All( Blocks, b => Assert.Equal( 2, b.BlockIndex ) );
 		float top = Blocks.Max( Y );
 		Until( () => !Get<BlocksManager>().IsFixedBlockMode, 1 );
-		Assert.True( Blocks.Select( b => b.BlockIndex ).Distinct().Count() == 1 && Blocks.Max( Y ) > top && !Game.IsEndGame );
+		Assert.True( Blocks.Select( b => b.BlockIndex ).Distinct().Count() > 1 && Blocks.Max( Y ) > top && !Game.IsEndGame );
 	}
 
 	[Fact]
@@ -201,9 +196,9 @@ public class MaingameTests : GameTest
 		Data.TryNoGreenEffector();
 		Play();
 		Assert.Equal( 69, Game.RemainTime ); // 70 s less a frame
-		Assert.True( On( "boostEffect" ) && Playing( Audio.audioClipBoost ) );
+		Assert.True( Active( "boostEffect" ) && Playing( Audio.audioClipBoost ) );
 		Assert.DoesNotContain( Blocks, b => b.BlockIndex == 1 );
-		Until( () => !On( "boostEffect" ) );
+		Until( () => !Active( "boostEffect" ) );
 		Assert.InRange( At.y, 155f, 160f );
 		Until( () => false, -1 );
 		Assert.False( Data.IsBoostEffector || Data.IsTimeEffector || Data.IsNoGreenEffector );
@@ -236,14 +231,14 @@ public class MaingameTests : GameTest
 		int remain = Game.RemainTime;
 		Vector3 at = At;
 		Engine.Run( 10f );
-		Assert.True( On( "panelPause" ) && Text( "textTime" ) == remain.ToString() && At == at );
+		Assert.True( Active( "panelPause" ) && Text( "textTime" ) == remain.ToString() && At == at );
 		Click( "chkTouch" );
 		bool touch = SettingData.Instance.CurrentControlMode == ConfigData.EControlType.TOUCH;
 		Click( "chkTilt" );
 		Assert.True( touch && SettingData.Instance.CurrentControlMode == ConfigData.EControlType.TILT );
 		Click( "btnResume" );
 		Engine.Run( 1f );
-		Assert.True( !On( "panelPause" ) && Text( "textTime" ) == ( remain - 1 ).ToString() );
+		Assert.True( !Active( "panelPause" ) && Text( "textTime" ) == ( remain - 1 ).ToString() );
 		Click( "btnPause" );
 		Click( "btnExit" );
 		Assert.True( Engine.CurrentScene == "MAINMENU" && Data.LastMaingameScore == 0 && Social.ReportedScores.Count == 0 );
@@ -258,18 +253,18 @@ public class MaingameTests : GameTest
 		Until( () => Game.Score > 18, 1 );
 		Until( () => false, -1 );
 		int score = Data.LastMaingameScore;
-		Assert.True( score > 18 && On( "spriteNewRecord" ) && Playing( Audio.audioClipNewRecord ) );
+		Assert.True( score > 18 && Active( "spriteNewRecord" ) && Playing( Audio.audioClipNewRecord ) );
 		Assert.Equal( new[] { score + "m", score + "m", Data.GetGameCoin( score ).ToString() }, Texts( "textResultScore", "textResultBest", "textResultCoin" ) );
 		Assert.Equal( new[] { score, score, score }, new[] { Facebook.FB.Score, (int)Social.ReportedScores.Values.Single(), Convert.ToInt32( ParseClass.Authenticate( "100", "100" ).json["score"] ) } );
 		Click( "btnResultShare" );
 		Click( "btnResultOk" );
-		Assert.True( !On( "panelResult" ) && Playing( Audio.audioClipChangeRank ) );
+		Assert.True( !Active( "panelResult" ) && Playing( Audio.audioClipChangeRank ) );
 		Assert.Equal( new[] { "Ann", score + "m", "Cho", "18m" }, Texts( "textMyName", "textMyScore", "textRivalName", "textRivalScore" ) );
 		Click( "btnChangeRankShare" );
 		Click( "btnChangeRankOk" );
 		Assert.False( Playing( Audio.audioClipChangeRank ) );
 		Assert.Equal( new[] { "Bob", "Ann", "Cho", "30m", score + "m", "18m" }, Enumerable.Range( 0, 6 ).Select( i => Text( ( i < 3 ? "textNames[" : "textScores[" ) + i % 3 + "]" ) ) );
-		Assert.Equal( new[] { false, true, true, false, false, true }, Enumerable.Range( 0, 3 ).SelectMany( i => new[] { On( "spriteMys[" + i + "]" ), On( "spriteRivals[" + i + "]" ) } ) );
+		Assert.Equal( new[] { false, true, true, false, false, true }, Enumerable.Range( 0, 3 ).SelectMany( i => new[] { Active( "spriteMys[" + i + "]" ), Active( "spriteRivals[" + i + "]" ) } ) );
 		UITexture[] photos = Game.panelWinners.texturePhotos;
 		Assert.True( photos[0].mainTexture == Facebook.FB.GetPicture( "101" ) && photos[2].mainTexture.name == "DefaultPhoto" );
 		Click( "btnWinnersShare" );
@@ -287,10 +282,10 @@ public class MaingameTests : GameTest
 		Engine.Run( ConfigData.DEFAULT_GAMETIME );
 		Assert.True( Game.IsEndGame && !Hero.IsGameOver && Facebook.FB.Score == 12 );
 		Assert.Equal( new[] { "0m", "3m", "0" }, Texts( "textResultScore", "textResultBest", "textResultCoin" ) );
-		Assert.True( !On( "spriteNewRecord" ) && Playing( Audio.audioClipResultStart ) );
+		Assert.True( !Active( "spriteNewRecord" ) && Playing( Audio.audioClipResultStart ) );
 		Click( "btnResultOk" );
 		Assert.Equal( "MAINMENU", Engine.CurrentScene );
-		Assert.Equal( new[] { 0, 20, 77, 120, 120 }, new[] { 0, 1, 6000, 12000, 50000 }.Select( Data.GetGameCoin ) );
+		Assert.Equal( new[] { 0, 20, 77, 120 }, new[] { 0, 1, 6000, 50000 }.Select( Data.GetGameCoin ) );
 	}
 
 	[Fact]

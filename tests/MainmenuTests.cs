@@ -17,26 +17,10 @@ public class MainmenuTests : GameTest
 		HeartManager.Instance.LoadSaveFile( count, lastUpdate );
 	}
 
-	static T Get<T>() where T : Component
-	{
-		return Engine.Objects.Select( go => go.GetComponent<T>() ).First( c => c != null );
-	}
-
 	void Menu()
 	{
 		Load( "MAINMENU" );
 		Engine.Step();
-	}
-
-	// The game scene may not be built by the host yet; the load has begun all the same.
-	static void RunToGame( float seconds )
-	{
-		try { Engine.Run( seconds ); } catch( NotImplementedException ) { }
-	}
-
-	static bool Playing( AudioClip clip )
-	{
-		return AudioManager.Instance.GetComponents<AudioSource>().Any( s => s.clip == clip && s.isPlaying );
 	}
 
 	[Fact]
@@ -91,7 +75,7 @@ public class MainmenuTests : GameTest
 		Engine.Run( 0.4f );
 		Assert.Equal( "MAINMENU", Engine.CurrentScene );
 		Assert.Equal( 4, HeartManager.Instance.CurrentCount );
-		RunToGame( 0.1f );
+		Engine.Run( 0.1f );
 		Assert.Equal( "MAINGAME", Engine.CurrentScene );
 	}
 
@@ -159,7 +143,6 @@ public class MainmenuTests : GameTest
 	{
 		GameData.Instance.SetServerData( new Hashtable { { "coin", 12000 } } );
 		Menu();
-		Get<MainmenuItem>().animationLevelUp.AddClip( new AnimationClip { length = 1f }, "levelup" );
 		Click( "btnJumpLevel" );
 		Assert.Equal( "Upgrade jump height.\n+10%", Text( "textDescription" ) );
 		Assert.Equal( "450", Text( "textCoinLevelUp" ) );
@@ -187,12 +170,10 @@ public class MainmenuTests : GameTest
 	{
 		Menu();
 		Mainmenu menu = Get<Mainmenu>();
-		UITweener tween = new GameObject( "tween" ).AddComponent<UITweener>();
-		tween.eventReceiver = menu.gameObject;
-		tween.Play( true );
+		Click( "btnItemGroupOpen" );
 		Assert.Equal( Vector3.zero, menu.groupItemButton.transform.localPosition );
 		Assert.Equal( ConfigData.HIDE_POSITION, menu.groupMenuButton.transform.position );
-		tween.Play( false );
+		Click( "btnItemGroupClose" );
 		Assert.Equal( ConfigData.HIDE_POSITION, menu.groupItemButton.transform.position );
 		Assert.Equal( Vector3.zero, menu.groupMenuButton.transform.localPosition );
 	}
@@ -283,7 +264,6 @@ public class MainmenuTests : GameTest
 			Click( words[0] );
 			Assert.Equal( words[1], Engine.CurrentScene );
 		}
-		WithFacebook();
 		Menu();
 		Click( "btnAddButtonsPopupOpen" );
 		Assert.Contains( "OpenURL: https://www.facebook.com/pages/example-game", Output( () => Click( "btnFacebook" ) ) );
@@ -307,15 +287,14 @@ public class MainmenuTests : GameTest
 		Engine.Pause( false );
 		Engine.Step();
 		Assert.Same( menu, Find( "Mainmenu" ) );
-		RunToGame( 0.5f );
+		Engine.Run( 0.5f );
 		Assert.Equal( "MAINGAME", Engine.CurrentScene );
 	}
 
 	[Fact]
 	public void MissionButtonOpensTheDailyMissionPopupUntilCleared()
 	{
-		WithFacebook();
-		FlyingBoyFacebook.Instance.Login();
+		SignIn();
 		Menu();
 		Engine.Step();
 		Click( "dailyMissionPopup/btnOk" );

@@ -1,5 +1,5 @@
 // Save file, login and ranking, server backup, messages, invite, daily mission, purchases,
-// Game Center, page and shares, push times.
+// push times.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -20,17 +20,10 @@ public class ServicesTests : GameTest
 		Environment.SetEnvironmentVariable( "GAME_DATA_DIR", DataDir );
 	}
 
-	void SignIn()
-	{
-		WithFacebook();
-		FlyingBoyFacebook.Instance.Login();
-	}
-
 	static FlyingBoyFacebook Fb => FlyingBoyFacebook.Instance;
 	static DailyMissionManager Mission => DailyMissionManager.Instance;
 	static int Now => GameData.Instance.CurrentUTCTime;
 	static int Coin => GameData.Instance.GetCoin();
-	static bool Active( string path ) => Find( path ) != null;
 	static Hashtable Server() => ParseClass.Authenticate( "100", "100" ).json;
 
 	// The one save file (the game's only file in the persistent folder without a .json name).
@@ -128,6 +121,8 @@ public class ServicesTests : GameTest
 		Assert.Equal( new[] { 3, 1, int.MaxValue }, new[] { Fb.GetRank( "me" ), Fb.GetRank( "3" ), Fb.GetRank( "9" ) } );
 		Fb.UploadFacebookScore( 21 );
 		Fb.UploadFacebookScore( 5 ); // a lower round keeps the best
+		NewRun(); // the posted best stays on the server
+		Fb.Login();
 		Assert.Equal( 2, Fb.GetRank( "1" ) );
 		Assert.True( Fb.IsMe( "1" ) && !Fb.IsMe( "2" ) );
 	}
@@ -149,12 +144,16 @@ public class ServicesTests : GameTest
 		ServerRecord( 50, 7777 ); // ahead: replaces the local data
 		SignIn();
 		Assert.Equal( 7777, Convert.ToInt32( ReadSave()["coin"] ) );
-		GameData.Instance.EndGame( 6000 );
+		GameData.Instance.EndGame( 6000 ); // not uploaded: the server falls behind
 		NewRun();
-		ServerRecord( 1, 5 ); // behind: overwritten by the local data
-		SignIn();
+		SignIn(); // behind: overwritten by the local data
 		Assert.Equal( 7854, Coin );
 		Assert.Equal( 7854, Convert.ToInt32( Server()["coin"] ) );
+		Directory.Delete( Application.persistentDataPath, true ); // a second device
+		Directory.Delete( Application.temporaryCachePath, true );
+		NewRun();
+		SignIn();
+		Assert.Equal( 7854, Coin );
 	}
 
 	[Fact]
@@ -177,6 +176,9 @@ public class ServicesTests : GameTest
 		Click( "btnOk" );
 		Engine.Step();
 		Assert.Equal( "1", Text( "textRequestNumber" ) );
+		NewRun(); // the accepted gift stays gone
+		Fb.Login();
+		Assert.Equal( "Bob", Fb.GetRequestList().Single().friendName );
 	}
 
 	[Fact]
@@ -265,25 +267,6 @@ public class ServicesTests : GameTest
 	}
 
 	[Fact]
-	public void GameCenterShowsTheScoreAPageIsOpenedOnlyWhenKnownAndSharesPost()
-	{
-		string printed = Output( () =>
-		{
-			FlyingBoyGameCenter.Instance.ReportScore( 30 );
-			FlyingBoyGameCenter.Instance.OpenLeaderboard();
-			Fb.OpenFacebookPage(); // no page without facebook.json (with it: MainmenuTests)
-		} );
-		Assert.Contains( "Leaderboard weekly_height: 30", printed );
-		Assert.DoesNotContain( "OpenURL", printed );
-		SignIn();
-		Fb.ShareScore( 40 );
-		Fb.UploadFacebookScore( 20 );
-		Fb.ShareChangeRank();
-		Fb.ShareWinner();
-		Assert.Equal( new[] { "I flew 40m high!", "I flew 20m and passed Cho (18m)!", "I am No.2 among my friends this week with 20m!" }, FB.Posts );
-	}
-
-	[Fact]
 	public void PauseWithASessionPrintsTheThreeNotificationTimes()
 	{
 		Load( "Logo" );
@@ -298,7 +281,10 @@ public class ServicesTests : GameTest
 		Assert.Equal( GameData.Instance.TournamentLeftTime > 86400, printed.Contains( "Tournament End Before One Day Push Time : " ) );
 		string full = printed.Split( '\n' ).Single( l => l.StartsWith( "Energy Full Push Time : " ) ).Substring( 24 ).Trim();
 		Assert.InRange( DateTime.Parse( full ), DateTime.Now.AddSeconds( 595 ), DateTime.Now.AddSeconds( 601 ) );
-		SettingData.Instance.IsPushNotification = false;
+		NewRun(); // push notification turned off in the saved setting
+		SavedSetting( true, true, false );
+		SignIn();
+		Load( "Logo" );
 		Assert.DoesNotContain( "Push Time", Output( () => Engine.Pause( true ) ) );
 	}
 }

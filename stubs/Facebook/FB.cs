@@ -1,4 +1,4 @@
-// Stand-in for the Facebook SDK and its servers: the signed-in player, friends, scores, pictures, app requests and feed posts come from facebook.json in the persistent data folder and are kept in memory for the run.
+// Stand-in for the Facebook SDK and its servers: the signed-in player, friends, scores, pictures, app requests and feed posts come from facebook.json in the server folder; deleted requests and posted scores are written back to it.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -22,7 +22,7 @@ namespace Facebook
 	}
 
 	/// <summary>
-	/// facebook.json: {"me":{"id","name","score","picture"},"friends":[same],"requests":[{"id","fromId","fromName","data"}],"page":"url"}
+	/// facebook.json: {"me":{"id","name","score","picture"},"friends":[same],"requests":[{"id","fromId","fromName","data"}]}
 	/// </summary>
 	public static class FB
 	{
@@ -32,7 +32,6 @@ namespace Facebook
 		private static FBUser m_me;
 		private static List<FBUser> m_friends = new List<FBUser>();
 		private static List<FBRequest> m_requests = new List<FBRequest>();
-		private static string m_page = string.Empty;
 		private static Dictionary<string, Texture> m_pictures = new Dictionary<string, Texture>();
 
 		public static bool IsLoggedIn { get; private set; }
@@ -41,7 +40,7 @@ namespace Facebook
 
 		public static string DataPath
 		{
-			get { return System.IO.Path.Combine(Application.persistentDataPath, FILE_NAME); }
+			get { return System.IO.Path.Combine(Application.DataFolder("server"), FILE_NAME); }
 		}
 
 		public static string UserId { get { return IsLoggedIn ? m_me.id : string.Empty; } }
@@ -50,11 +49,6 @@ namespace Facebook
 
 		public static List<FBUser> Friends { get { return IsLoggedIn ? m_friends : new List<FBUser>(); } }
 		public static List<FBRequest> Requests { get { return IsLoggedIn ? m_requests : new List<FBRequest>(); } }
-
-		public static string PageUrl
-		{
-			get { Load(); return m_page; }
-		}
 
 		/// <summary>Signs in as the file's "me"; without the file (or a "me" in it) sign-in fails.</summary>
 		public static void Login(Action<bool> callback)
@@ -68,7 +62,10 @@ namespace Facebook
 		public static void PostScore(int score)
 		{
 			if(IsLoggedIn)
+			{
 				m_me.score = score;
+				Save();
+			}
 		}
 
 		public static bool AppRequest(string message)
@@ -82,7 +79,10 @@ namespace Facebook
 
 		public static bool DeleteRequest(string id)
 		{
-			return IsLoggedIn && m_requests.RemoveAll(r => r.id == id) > 0;
+			if(!IsLoggedIn || m_requests.RemoveAll(r => r.id == id) == 0)
+				return false;
+			Save();
+			return true;
 		}
 
 		public static bool Feed(string text)
@@ -119,7 +119,6 @@ namespace Facebook
 			m_me = null;
 			m_friends = new List<FBUser>();
 			m_requests = new List<FBRequest>();
-			m_page = string.Empty;
 			m_pictures.Clear();
 			SentRequests = new List<string>();
 			Posts = new List<string>();
@@ -165,9 +164,22 @@ namespace Facebook
 					m_requests.Add(request);
 				}
 			}
-			m_page = Convert.ToString(Get(json, "page"));
 			m_isLoaded = true;
 			return true;
+		}
+
+		private static void Save()
+		{
+			Dictionary<string, object> json = new Dictionary<string, object>();
+			json["me"] = WriteUser(m_me);
+			json["friends"] = m_friends.ConvertAll(WriteUser);
+			json["requests"] = m_requests.ConvertAll(r => new Dictionary<string, object> { { "id", r.id }, { "fromId", r.fromId }, { "fromName", r.fromName }, { "data", r.data } });
+			System.IO.File.WriteAllText(DataPath, MiniJSON.Json.Serialize(json));
+		}
+
+		private static Dictionary<string, object> WriteUser(FBUser user)
+		{
+			return new Dictionary<string, object> { { "id", user.id }, { "name", user.name }, { "score", user.score }, { "picture", user.picture } };
 		}
 
 		private static FBUser ReadUser(Dictionary<string, object> d)

@@ -7,9 +7,6 @@ public class UICheckbox : MonoBehaviour
 
 	public OnStateChange onStateChange;
 
-	// Checkboxes under this root form a radio group; when left empty, the checkbox's parent is used.
-	public Transform radioButtonRoot;
-
 	bool m_isChecked;
 
 	public bool isChecked
@@ -18,7 +15,7 @@ public class UICheckbox : MonoBehaviour
 		set
 		{
 			if (m_isChecked == value) return;
-			Transform root = radioButtonRoot != null ? radioButtonRoot : transform.parent;
+			Transform root = transform.parent;
 			if (value && root != null)
 			{
 				foreach (UICheckbox other in root.GetComponentsInChildren<UICheckbox>(true))

@@ -5,7 +5,6 @@ using UnityEngine;
 public class UIGrid : MonoBehaviour
 {
 	public float cellHeight = 100f;
-	public bool sorted;
 
 	public void Reposition()
 	{
@@ -15,7 +14,6 @@ public class UIGrid : MonoBehaviour
 			Transform child = transform.GetChild(i);
 			if (child.gameObject.activeSelf) children.Add(child);
 		}
-		if (sorted) children.Sort((a, b) => string.CompareOrdinal(a.name, b.name));
 		for (int i = 0; i < children.Count; ++i)
 			children[i].localPosition = new Vector3(0f, -i * cellHeight, 0f);
 	}

@@ -29,14 +29,14 @@ public class ParseInstance
 			Fail("username missing");
 			return;
 		}
-		if (ParseClass.s_users.ContainsKey(name))
+		if (ParseClass.Users.ContainsKey(name))
 		{
 			Fail("username taken");
 			return;
 		}
 		ParseClass.User user = new ParseClass.User();
 		user.password = m_pending["password"] as string;
-		ParseClass.s_users[name] = user;
+		ParseClass.Users[name] = user;
 		m_username = name;
 		Store(user);
 	}
@@ -45,7 +45,7 @@ public class ParseInstance
 	public void Update()
 	{
 		ParseClass.User user;
-		if (m_username == null || !ParseClass.s_users.TryGetValue(m_username, out user))
+		if (m_username == null || !ParseClass.Users.TryGetValue(m_username, out user))
 		{
 			Fail("no such user");
 			return;
@@ -61,6 +61,7 @@ public class ParseInstance
 				user.fields[entry.Key] = entry.Value;
 		}
 		m_pending.Clear();
+		ParseClass.Write();
 		Succeed(user);
 	}
 

@@ -52,7 +52,7 @@ namespace UnityEngine
 		public static void LoadScene( string name )
 		{
 			foreach( GameObject go in s_objects.ToArray() )
-				if( go.IsScene && ReferenceEquals( go.transform.m_parent, null ) && !go.m_dontDestroy ) Destroy( go, true );
+				if( go.IsScene && ReferenceEquals( go.transform.m_parent, null ) && !go.m_dontDestroy ) Destroy( go );
 			CurrentScene = name;
 			if( SceneLoader != null ) SceneLoader( name );
 		}
@@ -176,38 +176,21 @@ namespace UnityEngine
 		}
 
 		// Destroy: OnDestroy to awoken components first, then the objects leave the scene.
-		internal static void Destroy( Object obj, bool notify )
+		internal static void Destroy( GameObject go )
 		{
-			if( obj == null ) return;
-			GameObject go = obj as GameObject;
-			Component comp = obj as Component;
-			if( go != null )
+			if( go.m_dying ) return;
+			List<GameObject> all = Subtree( go );
+			foreach( GameObject g in all ) g.m_dying = true;
+			foreach( GameObject g in all )
+				foreach( Component c in g.m_components.ToArray() )
+					if( c.m_awoken && !c.m_destroyed ) Send( c, "OnDestroy", null );
+			Transform parent = go.transform.m_parent;
+			if( !ReferenceEquals( parent, null ) ) { parent.m_children.Remove( go.transform ); go.transform.m_parent = null; }
+			foreach( GameObject g in all )
 			{
-				if( go.m_dying ) return;
-				List<GameObject> all = Subtree( go );
-				foreach( GameObject g in all ) g.m_dying = true;
-				if( notify )
-					foreach( GameObject g in all )
-						foreach( Component c in g.m_components.ToArray() )
-							if( c.m_awoken && !c.m_destroyed ) Send( c, "OnDestroy", null );
-				Transform parent = go.transform.m_parent;
-				if( !ReferenceEquals( parent, null ) ) { parent.m_children.Remove( go.transform ); go.transform.m_parent = null; }
-				foreach( GameObject g in all )
-				{
-					foreach( Component c in g.m_components ) Kill( c );
-					g.m_destroyed = true;
-					s_objects.Remove( g );
-				}
-			}
-			else if( comp != null && !( comp is Transform ) )
-			{
-				if( notify && comp.m_awoken ) Send( comp, "OnDestroy", null );
-				Kill( comp );
-				comp.gameObject.m_components.Remove( comp );
-			}
-			else if( comp == null )
-			{
-				obj.m_destroyed = true;
+				foreach( Component c in g.m_components ) Kill( c );
+				g.m_destroyed = true;
+				s_objects.Remove( g );
 			}
 		}
 

@@ -32,7 +32,6 @@ namespace UnityEngine
 		{
 			get { return m_activeSelf && ( ReferenceEquals( m_transform.m_parent, null ) || m_transform.m_parent.gameObject.activeInHierarchy ); }
 		}
-		public bool active { get { return activeInHierarchy; } set { SetActiveRecursively( value ); } }
 
 		// In the scene: not destroyed and not part of an asset.
 		internal bool IsScene { get { return !m_destroyed && !m_transform.root.gameObject.m_isAsset; } }

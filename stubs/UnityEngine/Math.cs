@@ -14,7 +14,6 @@ namespace UnityEngine
 		public static Vector3 zero { get { return new Vector3( 0f, 0f, 0f ); } }
 		public static Vector3 one { get { return new Vector3( 1f, 1f, 1f ); } }
 		public static Vector3 up { get { return new Vector3( 0f, 1f, 0f ); } }
-		public static Vector3 right { get { return new Vector3( 1f, 0f, 0f ); } }
 
 		public float magnitude { get { return (float)Math.Sqrt( x * x + y * y + z * z ); } }
 		public Vector3 normalized { get { float m = magnitude; return m > 1e-5f ? this / m : zero; } }
@@ -49,11 +48,8 @@ namespace UnityEngine
 		public Color( float r, float g, float b, float a ) { this.r = r; this.g = g; this.b = b; this.a = a; }
 
 		public static Color white { get { return new Color( 1f, 1f, 1f ); } }
-		public static Color black { get { return new Color( 0f, 0f, 0f ); } }
 		public static Color red { get { return new Color( 1f, 0f, 0f ); } }
-		public static Color green { get { return new Color( 0f, 1f, 0f ); } }
 		public static Color blue { get { return new Color( 0f, 0f, 1f ); } }
-		public static Color clear { get { return new Color( 0f, 0f, 0f, 0f ); } }
 
 		public static bool operator ==( Color x, Color y ) { return x.r == y.r && x.g == y.g && x.b == y.b && x.a == y.a; }
 		public static bool operator !=( Color x, Color y ) { return !( x == y ); }
@@ -69,7 +65,6 @@ namespace UnityEngine
 		public static float Max( float a, float b ) { return a > b ? a : b; }
 		public static int Max( int a, int b ) { return a > b ? a : b; }
 		public static float Clamp( float value, float min, float max ) { return value < min ? min : value > max ? max : value; }
-		public static int Clamp( int value, int min, int max ) { return value < min ? min : value > max ? max : value; }
 		public static float Clamp01( float value ) { return Clamp( value, 0f, 1f ); }
 		public static float Sin( float f ) { return (float)Math.Sin( f ); }
 		public static float Abs( float f ) { return Math.Abs( f ); }

@@ -94,7 +94,6 @@ namespace UnityEngine
 		}
 
 		public void Stop() { foreach( AnimationState s in m_states ) s.m_playing = false; }
-		public void Stop( string name ) { AnimationState s = this[name]; if( s != null ) s.m_playing = false; }
 		public bool IsPlaying( string name ) { AnimationState s = this[name]; return s != null && s.enabled; }
 		public bool isPlaying { get { return m_states.Exists( s => s.enabled ); } }
 

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: Object, the base of engine objects, with Instantiate, Destroy and Unity's "fake null".
+// Stand-in for the Unity engine: Object, the base of engine objects, with Instantiate and Unity's "fake null".
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -28,7 +28,6 @@ namespace UnityEngine
 		public override string ToString() { return name + " (" + GetType().FullName + ")"; }
 
 		public static Object Instantiate( Object original ) { return Clone( original ); }
-		public static void Destroy( Object obj ) { Engine.Destroy( obj, true ); }
 
 		public static void DontDestroyOnLoad( Object target )
 		{

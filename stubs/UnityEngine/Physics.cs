@@ -27,7 +27,7 @@ namespace UnityEngine
 					float t;
 					if( !Slab( origin, dir, min, max, out t ) || t > distance || t >= best ) continue;
 					best = t;
-					hitInfo = new RaycastHit { point = origin + dir * t, distance = t, collider = box };
+					hitInfo = new RaycastHit { point = origin + dir * t, collider = box };
 				}
 			}
 			return !float.IsPositiveInfinity( best );
@@ -59,9 +59,7 @@ namespace UnityEngine
 	public struct RaycastHit
 	{
 		public Vector3 point;
-		public float distance;
 		public Collider collider;
-		public Transform transform { get { return collider != null ? collider.transform : null; } }
 	}
 
 	public class Collider : Component

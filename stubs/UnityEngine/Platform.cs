@@ -11,8 +11,6 @@ namespace UnityEngine
 	public static class Time
 	{
 		public static float time { get { return (float)( Engine.s_frame * 0.02 ); } }
-		public static float deltaTime { get { return 0.02f; } }
-		public static float fixedDeltaTime { get { return 0.02f; } }
 		public static float realtimeSinceStartup { get { return time; } }
 		public static int frameCount { get { return Engine.s_frame; } }
 	}
@@ -33,7 +31,7 @@ namespace UnityEngine
 		public static string temporaryCachePath { get { return DataFolder( "cache" ); } }
 
 		// Under GAME_DATA_DIR (read each time), else under the working directory; created when read.
-		static string DataFolder( string name )
+		internal static string DataFolder( string name )
 		{
 			string root = Environment.GetEnvironmentVariable( "GAME_DATA_DIR" );
 			string path = Path.Combine( string.IsNullOrEmpty( root ) ? Directory.GetCurrentDirectory() : root, name );

@@ -1,10 +1,9 @@
 // Stand-in for the Unity engine: Transform, position and scale in a parent hierarchy (no rotation).
-using System.Collections;
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public class Transform : Component, IEnumerable
+	public class Transform : Component
 	{
 		internal Vector3 m_localPosition;
 		internal Vector3 m_localScale = Vector3.one;
@@ -52,22 +51,5 @@ namespace UnityEngine
 		public Transform root { get { return ReferenceEquals( m_parent, null ) ? this : m_parent.root; } }
 		public int childCount { get { return m_children.Count; } }
 		public Transform GetChild( int index ) { return m_children[index]; }
-
-		// A direct child by name, or a path of names separated by '/'.
-		public Transform Find( string name )
-		{
-			Transform t = this;
-			foreach( string part in name.Split( '/' ) )
-			{
-				Transform next = null;
-				foreach( Transform child in t.m_children )
-					if( child.gameObject.name == part ) { next = child; break; }
-				if( next == null ) return null;
-				t = next;
-			}
-			return t;
-		}
-
-		public IEnumerator GetEnumerator() { return m_children.ToArray().GetEnumerator(); }
 	}
 }
