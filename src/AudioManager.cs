@@ -153,15 +153,16 @@ public class AudioManager : MonoBehaviour {
 
 	public void StopEffect( EEffect effect )
 	{
-		// The source is found by clip, so only the first playing source with that clip stops and
-		// any other copies go on. This is the only way to end a looping CHANGERANK.
+		// The source is found by clip, so every playing source with that clip stops, one after the
+		// other. This is the only way to end a looping CHANGERANK.
 		AudioSource src = GetAudioSourceEffect( effect );
 
 		Debug.Log( "StopEffect : " + effect.ToString() );
-		if( src != null )
+		while( src != null )
 		{
 			Debug.Log( "srcFound" );
 			src.Stop();
+			src = GetAudioSourceEffect( effect );
 		}
 	}
 

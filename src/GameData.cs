@@ -149,10 +149,14 @@ public class GameData
             }
 
             // The saved high score is kept only if it was saved within the current tournament
-            // week.
+            // week; otherwise the week starts at 0.
             if(IsCurrentTournamentTime(savetime))
             {
 	            HighScore = highscore;
+            }
+            else
+            {
+                ResetTournament();
             }
 
             if(loaddata.Contains("inviterequesttime"))
@@ -191,10 +195,13 @@ public class GameData
         }
         else
         {
-            // With no save file the player gets 1000 starting coins and full hearts.
+            // With no save file the player gets 1000 starting coins, level 0 and full hearts.
             SaveVersion = 0;
 
 	        m_iCoin = COIN_FIRSTTIME;
+            m_fJumpLevel = 0;
+            m_fTimeLevel = 0;
+            HighScore = 0;
 
             HeartManager.Instance.LoadSaveFile(0, 0);
         }
@@ -229,11 +236,9 @@ public class GameData
 
         string base64 = System.Convert.ToBase64String(hash);
 
-        base64.Replace('/', '-');
-        base64.Replace(' ', '_');
+        base64 = base64.Replace('/', '-');
+        base64 = base64.Replace(' ', '_');
 
-        // GetFileName keeps only the text after the last path separator, so a '/' in the Base64
-        // text shortens the name.
         return System.IO.Path.GetFileName(base64);
     }
 

@@ -149,12 +149,12 @@ public class Mainmenu : MonoBehaviour
             btnLogin.SetActiveRecursively(!isSessionValid);
             btnInvite.SetActiveRecursively(isSessionValid);
             btnMission.SetActiveRecursively(isSessionValid);
+            DailyMissionManager.Instance.UpdateDailyMission();
             if (isSessionValid)
             {
                 spriteMissionCleared.SetActiveRecursively(DailyMissionManager.Instance.IsClear);
             }
             m_isSessionValid = isSessionValid;
-            DailyMissionManager.Instance.UpdateDailyMission();
         }
 
         textCoin.text = GameData.Instance.GetCoin().ToString();
@@ -191,6 +191,8 @@ public class Mainmenu : MonoBehaviour
         if (m_lastHeartCount != currCount)
         {
             m_lastHeartCount = currCount;
+            // The label below depends on the count too, so it is rebuilt as well.
+            m_lastHeartLeftTime = -1;
             for (int i = 0; i < ConfigData.HEART_MAX_COUNT; ++i)
             {
                 heartFull[i].SetActiveRecursively(i < currCount);

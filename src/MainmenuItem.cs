@@ -244,6 +244,7 @@ public class MainmenuItem : MonoBehaviour {
 			chargeObject.SetActiveRecursively(false);
 		}
 		else {
+			chargeObject.SetActiveRecursively(!bUpgradeLevelMax);
 			UpdateJumpLevelCharge();
 		}
 		spriteUpgradeDisable.SetActiveRecursively(bUpgradeLevelMax);

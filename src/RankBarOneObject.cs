@@ -6,6 +6,7 @@ public class RankBarOneObject : TransformMonoBehaviour
 	public	UITexture	texturePhoto;
 	public 	UILabel		textScore;
 
+	Material	m_material;
 
 	public	void	StartIn(string id, int score, float h)
 	{		
@@ -43,7 +44,12 @@ public class RankBarOneObject : TransformMonoBehaviour
 			photoData = FlyingBoyFacebook.Instance.GetDefaultPhoto();
 		}
 		
-		texturePhoto.material = new Material(texturePhoto.material);
+		// One copy for this bar, made at the first call and kept for the next.
+		if(m_material == null)
+		{
+			m_material = new Material(texturePhoto.material);
+		}
+		texturePhoto.material = m_material;
         	
 		texturePhoto.mainTexture = photoData;
 	}

@@ -49,6 +49,12 @@ public class AudioTests : GameTest
 		Assert.True( src.isPlaying && src.loop );
 		audio.StopEffect( AudioManager.EEffect.CHANGERANK );
 		Assert.False( src.isPlaying );
+
+		// Played twice before the stop: one stop ends both copies.
+		audio.PlayEffect( AudioManager.EEffect.CHANGERANK );
+		audio.PlayEffect( AudioManager.EEffect.CHANGERANK );
+		audio.StopEffect( AudioManager.EEffect.CHANGERANK );
+		Assert.DoesNotContain( Sources(), s => s.isPlaying );
 	}
 
 	[Fact]
