@@ -32,12 +32,12 @@ public class DailyMissionPopup : MonoBehaviour {
 		textCurrent.text = string.Format("{0}/{1}", DailyMissionManager.Instance.CurrentMissionCount, DailyMissionManager.Instance.GoalCount);
 		textRewardCoin.text = ConfigData.DAILY_MISSION_REWARD_COIN.ToString();
 
-		UpdateTournamenuTime();
+		UpdateMissionLeftTime();
 	}
 	
 	// Update is called once per frame
 	void Update () {
-		UpdateTournamenuTime();
+		UpdateMissionLeftTime();
 	}
 
 
@@ -45,7 +45,7 @@ public class DailyMissionPopup : MonoBehaviour {
 	/// Runs every frame but only rewrites the three labels when the left time (in seconds) changes,
 	/// so label text is not rebuilt sixty times a second.
 	/// </summary>
-	void UpdateTournamenuTime() {
+	void UpdateMissionLeftTime() {
 		int leftTime = DailyMissionManager.Instance.MissionLeftTime;
 
 		if( leftTime != m_lastLeftTime ) {

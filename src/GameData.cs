@@ -54,7 +54,7 @@ public class GameData
         savedata.Add("jump", RealJumpLevel);
         savedata.Add("time", RealTimeLevel);
         savedata.Add("heart", HeartManager.Instance.CurrentCount);
-        savedata.Add("hearttime", HeartManager.Instance.LastUpdateTIme);
+        savedata.Add("hearttime", HeartManager.Instance.LastUpdateTime);
 	    savedata.Add("savetime", CurrentUTCTime);
         savedata.Add("score", HighScore);
         savedata.Add("saveversion", NextSaveVersion);

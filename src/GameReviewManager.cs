@@ -18,7 +18,7 @@ public class GameReviewManager : MonoBehaviour {
         {
             if(HeartManager.Instance.CurrentCount == 0)
             {
-                if(!File.Exists(ReviewdFilePath()))
+                if(!File.Exists(ReviewedFilePath()))
                 {
                     PopupManager.Instance.OpenPopup(PopupManager.EMessage.ReviewRequest, () =>
                         {
@@ -42,7 +42,7 @@ public class GameReviewManager : MonoBehaviour {
 	
     public void StartGameReview()
     {
-        if (File.Exists(ReviewdFilePath()))
+        if (File.Exists(ReviewedFilePath()))
         {
             return;
         }
@@ -75,7 +75,7 @@ public class GameReviewManager : MonoBehaviour {
 
             HeartManager.Instance.ReviewReward();
 
-            FileStream fs = File.Create(ReviewdFilePath());
+            FileStream fs = File.Create(ReviewedFilePath());
             fs.Close();
         }
     }
@@ -83,7 +83,7 @@ public class GameReviewManager : MonoBehaviour {
     /// <summary>
     /// 디바이스 마다 유니크한 리뷰 완료 파일 경로를 리턴한다.
     /// </summary>
-    private string ReviewdFilePath()
+    private string ReviewedFilePath()
     {
         // get unique device id.
         var deviceIdentifier = SystemInfo.deviceUniqueIdentifier;

@@ -125,7 +125,7 @@ public class HeartManager
         }
     }
 
-    public int LastUpdateTIme
+    public int LastUpdateTime
     {
         get
         {

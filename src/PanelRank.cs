@@ -24,14 +24,14 @@ public class PanelRank : TransformMonoBehaviour {
 	}
 	
 	void Update () {
-		bool bSessioValid = FlyingBoyFacebook.Instance.IsSessionValid();
+		bool bSessionValid = FlyingBoyFacebook.Instance.IsSessionValid();
 		// Tracks only the change from logged out to logged in; a later logout is not handled.
-		if(!m_isSessionValid && bSessioValid) {
+		if(!m_isSessionValid && bSessionValid) {
 			ShowPanel(true);
-			m_isSessionValid = bSessioValid;
+			m_isSessionValid = bSessionValid;
 		}
 		
-		if(bSessioValid) {
+		if(bSessionValid) {
 			if(!m_isLoadRank) {
 				LoadRank();
 			}

@@ -148,7 +148,7 @@ public class ParseApi : MonoBehaviour
 		instance.Set("jump", GameData.Instance.RealJumpLevel);
 		instance.Set("time", GameData.Instance.RealTimeLevel);
 		instance.Set("heart", HeartManager.Instance.CurrentCount);
-		instance.Set("hearttime", HeartManager.Instance.LastUpdateTIme);
+		instance.Set("hearttime", HeartManager.Instance.LastUpdateTime);
 		instance.Set("savetime", GameData.Instance.CurrentUTCTime);
 		instance.Set("score", GameData.Instance.HighScore);
 		instance.Set("saveversion", GameData.Instance.SaveVersion);

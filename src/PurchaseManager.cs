@@ -207,7 +207,7 @@ public class PurchaseManager : MonoBehaviour
 		return true;
 	}
 
-	void purchaseSuccessd(string id)
+	void purchaseSucceeded(string id)
 	{
 		SProduct product = GetProduct(id);
 		if(product!=null)
@@ -284,7 +284,7 @@ public class PurchaseManager : MonoBehaviour
 		Debug.Log( "purchaseSucceededEvent: " + purchase );
 		GoogleIAB.consumeProduct(purchase.productId);
 
-		purchaseSuccessd(purchase.productId);		
+		purchaseSucceeded(purchase.productId);		
 	}
 	
 	void purchaseFailedEvent( string error )

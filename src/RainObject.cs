@@ -79,14 +79,14 @@ public class RainObject : MonoBehaviour
 		{
 			m_rains[i].startPosition = new Vector3(Random.Range(0f, 500f), Random.Range( 300f, 500f ));
 
-			float prefferedLength = Random.Range(1000f, 1200f);
-			float offsetX = -0.5f * prefferedLength;
-			float offsetY = -0.8660254f * prefferedLength;
+			float preferredLength = Random.Range(1000f, 1200f);
+			float offsetX = -0.5f * preferredLength;
+			float offsetY = -0.8660254f * preferredLength;
 
 			m_rains[i].endPosition	= m_rains[i].startPosition + new Vector3(offsetX, offsetY);
 			
 			m_rains[i].fStartTime	= m_fGameTime + Random.Range(0f, 0.5f);
-			m_rains[i].fDurTime		= 1.0f + (prefferedLength-1000f)/200f;
+			m_rains[i].fDurTime		= 1.0f + (preferredLength-1000f)/200f;
 
 			m_rains[i].spriteTransform.localScale 	= new Vector3(1f, Random.Range(3f, 5f), 1f);
 			m_rains[i].spriteTransform.localPosition	= m_rains[i].startPosition;

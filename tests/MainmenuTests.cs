@@ -59,7 +59,7 @@ public class MainmenuTests : GameTest
 			type.GetField( "m_instance", BindingFlags.Static | BindingFlags.NonPublic ).SetValue( null, null );
 		GameData.Instance.GetCoin();
 		Assert.Equal( 2, HeartManager.Instance.CurrentCount );
-		Assert.Equal( last, HeartManager.Instance.LastUpdateTIme );
+		Assert.Equal( last, HeartManager.Instance.LastUpdateTime );
 	}
 
 	[Fact]
