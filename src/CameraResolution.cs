@@ -29,7 +29,7 @@ public class CameraResolution : MonoBehaviour {
 		// Height over width, so 1.5 for the designed layout; a taller screen such as 1136x640
 		// gives 1.775.
 		float CurrentRatio = Height / Width;
-		float StandardRatio = 960f / 640f;
+		float StandardRatio = DEFAULT_SCREEN_HEIGHT / DEFAULT_SCREEN_WIDTH;
 		
 		// Nothing changes on an exact aspect match, or for the width-based options on screens
 		// wider than the design.
@@ -41,7 +41,7 @@ public class CameraResolution : MonoBehaviour {
 		if(viewport != null)
 		{
 			// Scales by the ratio of aspects, e.g. 1.775 / 1.5 ≈ 1.18 larger.
-			viewport.fullSize = viewport.fullSize * (Height / Width) / (960f / 640f);
+			viewport.fullSize = viewport.fullSize * (Height / Width) / StandardRatio;
 		}
 		else
 		{

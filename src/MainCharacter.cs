@@ -296,7 +296,7 @@ public class MainCharacter : TransformMonoBehaviour
 	private void UpdateVisual()
 	{
 		// Speed mode colour takes priority over double jump when both are active.
-		int iAnimationIndex = 0;
+		int iAnimationIndex = ANIMATION_DEFAULT;
 
 		if(m_isSpeedMode)
 		{
@@ -365,13 +365,13 @@ public class MainCharacter : TransformMonoBehaviour
 			return;
 		}
 
-		// Indices 0 and 2 count toward daily missions; other indices still bounce but are not
+		// NORMAL_1 and PENETRATE count toward daily missions; other kinds still bounce but are not
 		// counted.
-		if(blockObject.BlockIndex == 0)
+		if(blockObject.BlockIndex == (int)BlockObject.EBlockList.NORMAL_1)
 		{
 			DailyMissionManager.Instance.AddDefaultBlock();
 		}
-		else if(blockObject.BlockIndex == 2)
+		else if(blockObject.BlockIndex == (int)BlockObject.EBlockList.PENETRATE)
 		{
 			DailyMissionManager.Instance.AddHighBlock();
 		}
@@ -400,16 +400,16 @@ public class MainCharacter : TransformMonoBehaviour
 
 		switch(blockIndex)
 		{
-		// Any index outside 0 to 5 also falls back to the default jump sound.
-		case 0:
-		case 1:
-		case 3:
-		case 4:
-		case 5:
+		// Any other index also falls back to the default jump sound.
+		case (int)BlockObject.EBlockList.NORMAL_1:
+		case (int)BlockObject.EBlockList.KEEP:
+		case (int)BlockObject.EBlockList.NORMAL_2:
+		case (int)BlockObject.EBlockList.VANISH:
+		case (int)BlockObject.EBlockList.DESTROY_OTHER:
 			jumpAudio = AudioManager.EEffect.JUMP_DEFAULT;
 			break;
 
-		case 2:
+		case (int)BlockObject.EBlockList.PENETRATE:
 			jumpAudio = AudioManager.EEffect.JUMP_RAINBOW;
 			break;
 		}
