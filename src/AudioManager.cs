@@ -59,7 +59,7 @@ public class AudioManager : MonoBehaviour {
 			{
 				// Awake of the new copy runs during Instantiate and already sets m_instance.
 				// GetComponent then sets the same object again.
-				GameObject obj = ( GameObject )Instantiate( Resources.Load( "AudioObject" ) ) as GameObject;
+				GameObject obj = Instantiate( Resources.Load( "AudioObject" ) ) as GameObject;
 				m_instance = obj.GetComponent< AudioManager >();
 			}
 			return m_instance;

@@ -412,7 +412,7 @@ public class GameData
     {
 	    get
 	    {
-            return System.Convert.ToInt32(604800 - (CurrentUTCTime % 604800));
+            return 604800 - (CurrentUTCTime % 604800);
         }
     }
 

@@ -190,7 +190,7 @@ public class Maingame : MonoBehaviour
         int afterRank = FlyingBoyFacebook.Instance.GetRank(FlyingBoyFacebook.Instance.GetMyFacebookId());
         // Rank is read before and after uploading this round's score; any difference, up or down,
         // leads to the rank-change panel after results.
-        m_isChangeRank = (beforeRank == afterRank) ? false : true;
+        m_isChangeRank = beforeRank != afterRank;
         panelResult.StartResult();
         
         weatherManager.EndGame();

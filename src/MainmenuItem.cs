@@ -156,7 +156,7 @@ public class MainmenuItem : MonoBehaviour {
 	void UpdateJumpLevelCharge () {
 		float fPerLevel = GameData.Instance.RealJumpLevel % 1f;
 		for(int i=0; i<spriteCharges.Length ; ++i) {
-			float fStandard = (float)(i+1)/(float)spriteCharges.Length;
+			float fStandard = (float)(i+1)/spriteCharges.Length;
 			spriteCharges[i].SetActiveRecursively(fPerLevel >= fStandard);
 		}
 	}

@@ -13,8 +13,8 @@ public class PanelPause : MonoBehaviour {
 		
 		// The checkboxes are set after their callbacks are hooked, so the setting is written back
 		// as the same value.
-		chkTilt.isChecked = (SettingData.Instance.CurrentControlMode == ConfigData.EControlType.TILT)? true:false;
-		chkTouch.isChecked = (SettingData.Instance.CurrentControlMode == ConfigData.EControlType.TOUCH)? true:false;
+		chkTilt.isChecked = SettingData.Instance.CurrentControlMode == ConfigData.EControlType.TILT;
+		chkTouch.isChecked = SettingData.Instance.CurrentControlMode == ConfigData.EControlType.TOUCH;
 	}
 	
 	public void StartPanel () {

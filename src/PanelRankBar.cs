@@ -66,8 +66,7 @@ public class PanelRankBar : MonoBehaviour {
 					continue;
 				}
 				
-				ScoreOne temp;
-				temp = new ScoreOne();
+				ScoreOne temp = new ScoreOne();
 				temp.id = item.id;
 				temp.score = item.score;
 				temp.pinObject = pins[index];
@@ -86,8 +85,7 @@ public class PanelRankBar : MonoBehaviour {
 			}
 		}
 		else {
-			ScoreOne temp;
-			temp = new ScoreOne();
+			ScoreOne temp = new ScoreOne();
 			temp.id = string.Empty;
 			temp.score = GameData.Instance.HighScore;
 			temp.pinObject = pins[0];
@@ -171,7 +169,7 @@ public class PanelRankBar : MonoBehaviour {
 		if(m_iMaxScore == 0) {
 			return m_fEndHeight;
 		}
-		return ((float)score/(float)m_iMaxScore) * (m_fEndHeight - m_fStartHeight) + m_fStartHeight;
+		return ((float)score/m_iMaxScore) * (m_fEndHeight - m_fStartHeight) + m_fStartHeight;
 	}
 	
 	int SortByScore (ScoreOne a, ScoreOne b) {
